@@ -10,7 +10,6 @@ using Android.Content;
 using Android.Views;
 using Android.Views.InputMethods;
 using RateMe.Helpers;
-using RateMe.Services;
 using System.Collections.Generic;
 using Microsoft.AppCenter.Crashes;
 using System.IO;

@@ -1,0 +1,7 @@
+namespace RateMe.Helpers
+{
+    public class Passwords
+    {
+        public int Password { get; set; }
+    }
+}
