@@ -576,9 +576,8 @@ namespace RateMe
             foreach (var month in months)
             {
                 List<Records> recordsToAverage = new List<Records>();
-                // Each month's average selects from the whole records list with Month >= and Year
-                // >= comparisons, so it is not limited to the range filtered above.
-                var v = records.Where(d => d.Date.Month >= month.Month && d.Date.Year >= month.Year && d.Date.IsBetween(fromTime, toTime));
+                // Each month's average takes that month's records alone.
+                var v = records.Where(d => d.Date.Month == month.Month && d.Date.Year == month.Year && d.Date.IsBetween(fromTime, toTime));
 
                 if (i == 0)
                 {
@@ -997,9 +996,9 @@ namespace RateMe
                 case 1://This Week
                     SetCustomPeriodPickersVisibility(false);
                     // "This week" starts at weekEnd, this week's Monday, and ends now, with a time
-                    // window from midnight to the current moment.
-                    SetVoteCounts(GetVotesCount(Results, weekEnd, DateTime.Now, new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), DateTime.Now));
-                    performanceForWeekScore = GetPerformanceScore(results, weekEnd, DateTime.Now, new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), DateTime.Now);
+                    // window over the whole day.
+                    SetVoteCounts(GetVotesCount(Results, weekEnd, DateTime.Now, new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59, 999)));
+                    performanceForWeekScore = GetPerformanceScore(results, weekEnd, DateTime.Now, new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59, 999));
                     break;
                 case 2://This Month
                     SetCustomPeriodPickersVisibility(false);
