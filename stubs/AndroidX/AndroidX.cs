@@ -50,7 +50,7 @@ namespace AndroidX.AppCompat.App
                 var message = Parts.Message?.Split('\n') ?? new string[0];
                 for (var i = 0; i < message.Length; i++) yield return (i == 0 ? "  message: " : "    ") + message[i];
                 if (Parts.View != null) foreach (var line in TextHost.ViewLines(Parts.View, 1)) yield return line;
-                yield return string.Join(" ", Parts.Buttons.Select(b => $"[{b.Key}: {b.Value.Text}]"));
+                yield return string.Join(" ", new[] { "positive", "negative", "neutral" }.Where(Parts.Buttons.ContainsKey).Select(b => $"[{b}: {Parts.Buttons[b].Text}]"));
             }
         }
 
