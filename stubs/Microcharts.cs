@@ -15,9 +15,10 @@ namespace Microcharts
 
     public class ChartEntry
     {
-        public ChartEntry(float value) { Value = value; }
+        public ChartEntry(float value)
+        {
+        }
 
-        public float Value { get; }
         public string Label { get; set; }
         public string ValueLabel { get; set; }
         public SKColor Color { get; set; }

@@ -28,16 +28,16 @@ namespace SQLiteNetExtensions.Extensions
 {
     public static class ReadOperations
     {
-        public static T GetWithChildren<T>(this SQLiteConnection conn, object pk, bool recursive = false) where T : new()
+        public static T GetWithChildren<T>(this SQLiteConnection conn, object pk) where T : new()
         {
             var item = (T)conn.Find(pk, conn.GetMapping<T>());
             if (item != null) GetChildren(conn, item);
             return item;
         }
 
-        public static List<T> GetAllWithChildren<T>(this SQLiteConnection conn, System.Linq.Expressions.Expression<Func<T, bool>> filter = null, bool recursive = false) where T : new()
+        public static List<T> GetAllWithChildren<T>(this SQLiteConnection conn) where T : new()
         {
-            var items = (filter == null ? conn.Table<T>() : conn.Table<T>().Where(filter)).ToList();
+            var items = conn.Table<T>().ToList();
             foreach (var item in items) GetChildren(conn, item);
             return items;
         }

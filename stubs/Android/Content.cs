@@ -89,10 +89,9 @@ namespace Android.Content
 
         public Intent(Context context, Type type) { Component = type; }
 
-        public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
+        public Intent(string action, Android.Net.Uri uri) { Data = uri; }
 
         internal Type Component { get; }
-        internal string Action { get; }
         internal Android.Net.Uri Data { get; }
         internal ActivityFlags Flags { get; private set; }
 
@@ -103,9 +102,6 @@ namespace Android.Content
 
     public class DialogClickEventArgs : EventArgs
     {
-        public DialogClickEventArgs(int which) { Which = which; }
-
-        public int Which { get; }
     }
 }
 

@@ -15,7 +15,6 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
-        Lollipop = 21,
         Q = 29,
     }
 

@@ -158,7 +158,7 @@ namespace StandIn
                 {
                     if (!(dialog is AlertDialog alert) || !alert.Parts.Buttons.TryGetValue(Arg(1) ?? "", out var button)) return $"no dialog button {Arg(1)}";
                     dialog.Dismiss();
-                    button.Handler?.Invoke(dialog, new Android.Content.DialogClickEventArgs(Arg(1) == "positive" ? -1 : Arg(1) == "negative" ? -2 : -3));
+                    button.Handler?.Invoke(dialog, new Android.Content.DialogClickEventArgs());
                     return null;
                 }
                 case "date":

@@ -12,11 +12,8 @@ namespace Java.Interop
     public struct JniArgumentValue
     {
         public readonly IntPtr l;
-        public readonly int i;
 
-        public JniArgumentValue(IntPtr value) { l = value; i = 0; }
-
-        public JniArgumentValue(int value) { l = IntPtr.Zero; i = value; }
+        public JniArgumentValue(IntPtr value) { l = value; }
     }
 
     public unsafe delegate object JavaMethod(JniArgumentValue* args);
@@ -41,12 +38,9 @@ namespace Java.Interop
     {
         public JniPeerMembers(string jniPeerTypeName, Type managedPeerType)
         {
-            JniPeerTypeName = jniPeerTypeName;
             ManagedPeerType = managedPeerType;
             InstanceMethods = new JniInstanceMethods();
         }
-
-        public string JniPeerTypeName { get; }
 
         public Type ManagedPeerType { get; }
 
@@ -79,7 +73,6 @@ namespace Android.Runtime
     {
         DoNotTransfer = 0,
         TransferLocalRef = 1,
-        TransferGlobalRef = 2,
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface | AttributeTargets.Method | AttributeTargets.Constructor | AttributeTargets.Property)]
@@ -90,12 +83,10 @@ namespace Android.Runtime
         public RegisterAttribute(string name, string signature, string connector) : this(name)
         {
             Signature = signature;
-            Connector = connector;
         }
 
         public string Name { get; }
         public string Signature { get; }
-        public string Connector { get; }
         public bool DoNotGenerateAcw { get; set; }
     }
 
