@@ -93,11 +93,10 @@ namespace Android.Content
 
         internal Type Component { get; }
         internal Android.Net.Uri Data { get; }
-        internal ActivityFlags Flags { get; private set; }
+        /// <summary>No other app is on the device, so no flag changes where an intent goes.</summary>
+        public Intent AddFlags(ActivityFlags flags) => this;
 
-        public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
-
-        public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
+        public Intent SetFlags(ActivityFlags flags) => this;
     }
 
     public class DialogClickEventArgs : EventArgs
