@@ -1,5 +1,6 @@
 // Stand-in for Google.Android.Material: a snackbar the text host prints as `snackbar: <text>
-// [<action>]`; its text view has Material's own id snackbar_text (res/values/ids.xml beside it).
+// [<action>]`, whose action the host's `snackbar` command presses; its text view has Material's
+// own id snackbar_text (res/values/ids.xml beside it).
 using System;
 using Android.Content;
 using Android.Views;
@@ -12,6 +13,7 @@ namespace Google.Android.Material.Snackbar
         public const int LengthIndefinite = -2;
         readonly TextView text;
         string action;
+        Action<global::Android.Views.View> listener;
 
         Snackbar(global::Android.Views.View view, string text)
         {
@@ -27,12 +29,13 @@ namespace Google.Android.Material.Snackbar
         public Snackbar SetAction(int resId, Action<global::Android.Views.View> listener)
         {
             action = text.Context.GetString(resId);
+            this.listener = listener;
             return this;
         }
 
         public Snackbar SetActionTextColor(int color) => this;
 
-        public void Show() => StandIn.TextHost.Event($"snackbar: {text.Text}" + (action == null ? "" : $" [{action}]"));
+        public void Show() => StandIn.TextHost.ShowSnackbar(text.Context, $"snackbar: {text.Text}" + (action == null ? "" : $" [{action}]"), listener == null ? null : () => listener(View));
 
         public class SnackbarLayout : LinearLayout
         {

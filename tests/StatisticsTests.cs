@@ -129,6 +129,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ExportAfterADenialAsksAgainFromTheRationaleSnackbar()
+        {
+            using var phone = new Phone();
+            phone.Prefs(Records(Vote(Today.AddHours(1), 0)));
+            var screens = Screens(phone.Run("tap OpenStatisticsButton", "tap ExportButton", "deny", "tap ExportButton", "snackbar", "allow", "tap ExportButton"));
+
+            Assert.Contains("snackbar: Storage permission is needed to export results [OK]", screens[3]);
+            Assert.DoesNotContain("-- permission", screens[4]);
+            Assert.Contains("-- permission: android.permission.WRITE_EXTERNAL_STORAGE --", screens[5]);
+            Assert.Contains("snackbar: Results saved to", screens[6]);
+            Assert.True(File.Exists(Path.Combine(phone.Dir, "external", "Android", "data", "com.example.rateme", "files", $"Scores_{Today:MM-dd-yyyy}_{Today:MM-dd-yyyy}.xml")));
+        }
+
+        [Fact]
         public void DeleteAllRecordsAfterTheConfirmation()
         {
             using var phone = new Phone();

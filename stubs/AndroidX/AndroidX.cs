@@ -172,8 +172,7 @@ namespace AndroidX.Core.App
 {
     public static class ActivityCompat
     {
-        /// <summary>The text host asks for no rationale.</summary>
-        public static bool ShouldShowRequestPermissionRationale(Activity activity, string permission) => false;
+        public static bool ShouldShowRequestPermissionRationale(Activity activity, string permission) => Device.Denied(permission);
 
         public static void RequestPermissions(Activity activity, string[] permissions, int requestCode) => TextHost.RequestPermissions(permissions);
     }

@@ -41,9 +41,20 @@ namespace StandIn
 
         static string GrantsFile => Path.Combine(Folder(""), "permissions");
 
-        public static bool Granted(string permission) => File.Exists(GrantsFile) && File.ReadAllLines(GrantsFile).Contains(permission);
+        static string DenialsFile => Path.Combine(Folder(""), "denied");
 
-        /// <summary>The user's answer; only a permission the manifest declares can be granted.</summary>
-        internal static void Grant(IEnumerable<string> permissions) => File.AppendAllLines(GrantsFile, permissions.Where(p => declared.Contains(p) && !Granted(p)));
+        public static bool Granted(string permission) => Listed(GrantsFile, permission);
+
+        /// <summary>Denied by the user and not granted since: Android then wants a rationale.</summary>
+        public static bool Denied(string permission) => Listed(DenialsFile, permission) && !Granted(permission);
+
+        static bool Listed(string file, string permission) => File.Exists(file) && File.ReadAllLines(file).Contains(permission);
+
+        /// <summary>The user's answer; only a permission the manifest declares is asked.</summary>
+        internal static void Answer(IEnumerable<string> permissions, bool allow)
+        {
+            var file = allow ? GrantsFile : DenialsFile;
+            File.AppendAllLines(file, permissions.Where(p => declared.Contains(p) && !Listed(file, p)));
+        }
     }
 }

@@ -25,6 +25,7 @@ namespace StandIn
         static readonly Loop loop = new Loop();
         static (string Types, TaskCompletionSource<FileData> Answer)? filePicker;
         static string[] permissionRequest;
+        static (Android.Content.Context Context, Action Action)? snackbar;
 
         internal static List<Dialog> Dialogs { get; } = new List<Dialog>();
 
@@ -61,6 +62,13 @@ namespace StandIn
         }
 
         internal static void Event(string line) => Console.WriteLine(line);
+
+        /// <summary>A snackbar replaces the one showing; it stays until its action is pressed.</summary>
+        internal static void ShowSnackbar(Android.Content.Context context, string line, Action action)
+        {
+            Event(line);
+            snackbar = (context, action);
+        }
 
         internal static void Start(Type activity) => starting.Enqueue(activity);
 
@@ -187,10 +195,18 @@ namespace StandIn
                     answer.SetResult(path == "cancel" ? null : new FileData(Path.GetFullPath(path)));
                     return null;
                 }
+                case "snackbar":
+                {
+                    if (snackbar?.Context != Top || snackbar.Value.Action == null) return "no snackbar action";
+                    var action = snackbar.Value.Action;
+                    snackbar = null;
+                    action();
+                    return null;
+                }
                 case "allow":
                 case "deny":
                     if (permissionRequest == null) return "no permission request";
-                    if (parts[0] == "allow") Device.Grant(permissionRequest);
+                    Device.Answer(permissionRequest, parts[0] == "allow");
                     permissionRequest = null;
                     return null;
                 default:
