@@ -1,9 +1,10 @@
 // Stand-in for SQLiteNetExtensions: the one-to-many relation over sqlite-net, read and written for
-// real (GetWithChildren gives null where no row has that key).
+// real.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Reflection;
 using SQLite;
 using SQLiteNetExtensions.Attributes;
@@ -28,16 +29,9 @@ namespace SQLiteNetExtensions.Extensions
 {
     public static class ReadOperations
     {
-        public static T GetWithChildren<T>(this SQLiteConnection conn, object pk) where T : new()
+        public static List<T> GetAllWithChildren<T>(this SQLiteConnection conn, Expression<Func<T, bool>> filter = null) where T : new()
         {
-            var item = (T)conn.Find(pk, conn.GetMapping<T>());
-            if (item != null) GetChildren(conn, item);
-            return item;
-        }
-
-        public static List<T> GetAllWithChildren<T>(this SQLiteConnection conn) where T : new()
-        {
-            var items = conn.Table<T>().ToList();
+            var items = (filter == null ? conn.Table<T>() : conn.Table<T>().Where(filter)).ToList();
             foreach (var item in items) GetChildren(conn, item);
             return items;
         }

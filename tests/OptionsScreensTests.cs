@@ -21,6 +21,14 @@ namespace Tests
             return path;
         }
 
+        /// <summary>A file that is no image: decoding it gives null.</summary>
+        static string Broken(Phone phone)
+        {
+            var path = Path.Combine(phone.Dir, "broken.png");
+            File.WriteAllText(path, "not an image");
+            return path;
+        }
+
         /// <summary>A PNG that says it has 20000 x 20000 pixels, more than a phone's heap holds.</summary>
         static string HugePicture(Phone phone)
         {
@@ -105,15 +113,21 @@ namespace Tests
         public void AStoredImageShowsOnEveryScreenAndOneWhoseFileIsGoneIsCleared()
         {
             using var phone = new Phone();
-            phone.Prefs(Int("ImageCount", 2), Text("Button2ImageURI", Picture(phone, "mine.png")), Text("Button3ImageURI", Path.Combine(phone.Dir, "gone.png")));
+            phone.Prefs(Int("ImageCount", 2), Text("Button2ImageURI", Picture(phone, "mine.png")), Text("Button3ImageURI", Path.Combine(phone.Dir, "gone.png")),
+                Text("Button4ImageURI", Broken(phone)), Text("StatisticsImageURI", Broken(phone)));
             var screens = Screens(phone.Run("tap OpenTextOptionsButton", "back", "tap OpenStatisticsButton", "back", "tap OpenResourceOptionsButton"));
             Assert.Equal("rateMeImageView_Unhappy AppCompatImageView image=file:mine.png", Line(screens[1], "rateMeImageView_Unhappy"));
             Assert.Equal("rateMeImageView_Happy AppCompatImageView image=ic_emojis_20", Line(screens[1], "rateMeImageView_Happy"));
-            Assert.Equal("", phone.Pref("Button3ImageURI"));
+            Assert.Equal("rateMeImageView_Satisfied AppCompatImageView image=ic_emojis_4", Line(screens[1], "rateMeImageView_Satisfied"));
+            Assert.Equal(("", "", ""), (phone.Pref("Button3ImageURI"), phone.Pref("Button4ImageURI"), phone.Pref("StatisticsImageURI")));
+            Assert.Equal("statisticsSwitch Switch \"Statistics image\" [off]", Line(screens[5], "statisticsSwitch"));
             Assert.Equal("Score2ImageView AppCompatImageView image=file:mine.png", Line(screens[3], "Score2ImageView"));
             Assert.Equal("Score3ImageView AppCompatImageView image=ic_emojis_20", Line(screens[3], "Score3ImageView"));
             Assert.Equal("button2Switch Switch \"Button 2\" [on]", Line(screens[5], "button2Switch"));
             Assert.Equal("button2URLTextView TextView \"mine.png\"", Line(screens[5], "button2URLTextView"));
+            phone.Prefs(Text("Button4ImageURI", Broken(phone)));
+            Assert.Equal("Score4ImageView AppCompatImageView image=ic_emojis_4", Line(phone.Run("tap OpenStatisticsButton"), "Score4ImageView"));
+            Assert.Equal("", phone.Pref("Button4ImageURI"));
         }
 
         [Fact]
@@ -139,9 +153,11 @@ namespace Tests
         public void AnImageThatCannotBeShownGivesTheErrorToastAndIsNotStored()
         {
             using var phone = new Phone();
-            var output = phone.Run("tap OpenResourceOptionsButton", "tap statisticsSwitch", $"file {HugePicture(phone)}");
-            Assert.Contains("toast: Could not load the file", output);
-            Assert.Equal("", phone.Pref("StatisticsImageURI"));
+            var screens = Screens(phone.Run("tap OpenResourceOptionsButton", "tap statisticsSwitch", $"file {HugePicture(phone)}", "tap button2Switch", $"file {Broken(phone)}"));
+            Assert.Contains("toast: Could not load the file", screens[2]);
+            Assert.Contains("toast: Could not load the file", screens[4]);
+            Assert.Equal("button2ImageView AppCompatImageView image=ic_emojis_21", Line(screens[5], "button2ImageView"));
+            Assert.Equal(("", ""), (phone.Pref("StatisticsImageURI"), phone.Pref("Button2ImageURI")));
         }
 
         [Fact]

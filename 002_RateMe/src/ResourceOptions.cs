@@ -285,7 +285,7 @@ namespace RateMe
                     // key again; otherwise a path that cannot be shown would be reloaded on every
                     // resume.
                     Preferences.Set(buttonImageURIKey, filePath);
-                    targetImageView.SetImageBitmap(BitmapFactory.DecodeFile(filePath));
+                    targetImageView.SetImageBitmap(BitmapFactory.DecodeFile(filePath) ?? throw new InvalidDataException("Cannot decode " + filePath));
                     targetTextView.Text = System.IO.Path.GetFileName(filePath);
                 }
                 catch (Exception ex)
@@ -382,7 +382,7 @@ namespace RateMe
                     // together with the button.
                     targetSwitch.Checked = true;
                     targetButton.Enabled = true;
-                    targetImageView.SetImageBitmap(BitmapFactory.DecodeFile(fileToLoad));
+                    targetImageView.SetImageBitmap(BitmapFactory.DecodeFile(fileToLoad) ?? throw new InvalidDataException("Cannot decode " + fileToLoad));
                     targetTextView.Text = System.IO.Path.GetFileName(fileToLoad);
                 }
                 catch (Exception ex)

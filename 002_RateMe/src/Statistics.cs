@@ -169,7 +169,7 @@ namespace RateMe
             {
                 try
                 {
-                    ((ImageView)imageButtonsList[i]).SetImageBitmap(Android.Graphics.BitmapFactory.DecodeFile(currentImageURI));
+                    ((ImageView)imageButtonsList[i]).SetImageBitmap(Android.Graphics.BitmapFactory.DecodeFile(currentImageURI) ?? throw new InvalidDataException("Cannot decode " + currentImageURI));
                 }
                 catch (Exception ex)
                 {
@@ -192,6 +192,7 @@ namespace RateMe
         protected override void OnResume()
         {
             base.OnResume();
+            ResultScores = null;
             SetImageButtonsVisibility();
             SetPerformanceScore(Preferences.Get("DateRangeOptionsPosition", 0));
             SetPerformanceTrend();
@@ -844,8 +845,8 @@ namespace RateMe
         /// <summary>
         /// The list is cached in ResultScores and reread from preferences only when the cache is
         /// null or empty. The +1 shift turns stored -1..3 into 0..4 so the ×25 multiplier can reach
-        /// 100. It reflects ImageCount at the time of loading, and the cache is not rebuilt when
-        /// that value changes later.
+        /// 100. It reflects ImageCount at the time of loading; OnResume empties the cache, so a
+        /// change made on Options takes effect on return.
         /// </summary>
         private List<Records> GetVotesAsScoreValue()
         {
@@ -1254,9 +1255,9 @@ namespace RateMe
             {
                 intent.AddFlags(ActivityFlags.ClearWhenTaskReset);
             }
-            // NewTask is set last; StartActivity from the application context requires it.
-            intent.SetFlags(ActivityFlags.ClearTop);
-            intent.SetFlags(ActivityFlags.NewTask);
+            // NewTask is added last; StartActivity from the application context requires it.
+            intent.AddFlags(ActivityFlags.ClearTop);
+            intent.AddFlags(ActivityFlags.NewTask);
             return intent;
         }
 

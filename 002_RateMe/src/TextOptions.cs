@@ -428,7 +428,7 @@ namespace RateMe
             {
                 try
                 {
-                    imageViewList[i].SetImageBitmap(BitmapFactory.DecodeFile(currentImageURI));
+                    imageViewList[i].SetImageBitmap(BitmapFactory.DecodeFile(currentImageURI) ?? throw new InvalidDataException("Cannot decode " + currentImageURI));
                 }
                 catch (Exception ex)
                 {

@@ -95,8 +95,6 @@ namespace Android.Content
         internal Android.Net.Uri Data { get; }
         /// <summary>No other app is on the device, so no flag changes where an intent goes.</summary>
         public Intent AddFlags(ActivityFlags flags) => this;
-
-        public Intent SetFlags(ActivityFlags flags) => this;
     }
 
     public class DialogClickEventArgs : EventArgs

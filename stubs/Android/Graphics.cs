@@ -79,6 +79,8 @@ namespace Android.Graphics.Drawables
 
         public abstract int IntrinsicWidth { get; }
 
+        public abstract int IntrinsicHeight { get; }
+
         /// <summary>The drawable resource's name or file:name, for the screen.</summary>
         internal abstract string Source { get; }
 
@@ -103,6 +105,8 @@ namespace Android.Graphics.Drawables
         }
 
         public override int IntrinsicWidth => bitmap.Width;
+
+        public override int IntrinsicHeight => bitmap.Height;
 
         internal override string Source => name ?? bitmap.Source ?? "bitmap";
 

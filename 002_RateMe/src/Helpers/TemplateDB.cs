@@ -72,7 +72,7 @@ namespace RateMe.Helpers
 
             // ARGB_8888 uses four bytes per pixel. A 96 by 96 source therefore needs 96 * 96 * 4 =
             // 36,864 bytes. DrawableToByteArray relies on this when it reads ByteCount.
-            var bitmap = Bitmap.CreateBitmap(drawable.IntrinsicWidth, drawable.IntrinsicWidth, Bitmap.Config.Argb8888);
+            var bitmap = Bitmap.CreateBitmap(drawable.IntrinsicWidth, drawable.IntrinsicHeight, Bitmap.Config.Argb8888);
             // Only the canvas is disposed here. The bitmap it drew into stays alive and is
             // returned.
             using (var canvas = new Canvas(bitmap))
@@ -171,7 +171,7 @@ namespace RateMe.Helpers
         /// </summary>
         public static Template GetTemplate(int id)
         {
-            var template = DatabaseHelper.Db().GetWithChildren<Template>(id);
+            var template = DatabaseHelper.Db().GetAllWithChildren<Template>(record => record.Id == id).FirstOrDefault();
             if (template == null)
             {
                 // The fallback loads every template with its children and then filters in memory.
