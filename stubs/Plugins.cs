@@ -1,6 +1,5 @@
 // Stand-ins for Plugin.CurrentActivity, Plugin.StoreReview (prints `store review page: <app id>`)
 // and Plugin.FilePicker (asks the text host: `file PATH` or `file cancel`).
-using System.IO;
 using System.Threading.Tasks;
 using Android.App;
 
@@ -33,8 +32,6 @@ namespace Plugin.FilePicker
         public FileData(string filePath) { FilePath = filePath; }
 
         public string FilePath { get; }
-
-        public string FileName => Path.GetFileName(FilePath);
     }
 
     public class CrossFilePicker

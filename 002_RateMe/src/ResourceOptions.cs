@@ -474,7 +474,6 @@ namespace RateMe
                 }
                 
                 string path = file.FilePath;
-                string fileName = file.FileName;
 
                 Console.WriteLine("File path chosen: " + path);
                 return path;

@@ -131,7 +131,7 @@ namespace RateMe
                 {
                     result = LoadCustomImage(result, imageButtonsList, customImagesURIList, i, currentImageURI);
                 }
-                else if (string.IsNullOrEmpty(currentImageURI))
+                else
                 {
                     result = LoadTemplateImage(result, imageButtonsList, customImagesURIList, SelectedTemplate, i);
                 }
@@ -147,7 +147,7 @@ namespace RateMe
         {
             try
             {
-                ((ImageView)imageButtonsList[i]).SetImageResource(Resources.GetIdentifier(selectedTemplate.TemplateImages[i].Image, "drawable", PackageName));
+                imageButtonsList[i].SetImageResource(Resources.GetIdentifier(selectedTemplate.TemplateImages[i].Image, "drawable", PackageName));
             }
             catch (Exception ex)
             {
@@ -169,7 +169,7 @@ namespace RateMe
             {
                 try
                 {
-                    ((ImageView)imageButtonsList[i]).SetImageBitmap(Android.Graphics.BitmapFactory.DecodeFile(currentImageURI) ?? throw new InvalidDataException("Cannot decode " + currentImageURI));
+                    imageButtonsList[i].SetImageBitmap(Android.Graphics.BitmapFactory.DecodeFile(currentImageURI) ?? throw new InvalidDataException("Cannot decode " + currentImageURI));
                 }
                 catch (Exception ex)
                 {
@@ -251,8 +251,7 @@ namespace RateMe
             ScoreDateFromButton = FindViewById<Button>(Resource.Id.ScoreDateFromButton);
             ScoreDateToButton = FindViewById<Button>(Resource.Id.ScoreDateToButton);
             passwordButton = FindViewById<Switch>(Resource.Id.passwordButton);
-            var passwords = new List<Passwords>();
-            passwords = new List<Passwords>();//Get passwords from shared preferences
+            var passwords = new List<Passwords>();//Get passwords from shared preferences
             if (Preferences.ContainsKey("Passwords") && !string.IsNullOrEmpty(Preferences.Get("Passwords", "")))
             {
                 passwords = JsonConvert.DeserializeObject<List<Passwords>>(Preferences.Get("Passwords", ""));
@@ -436,7 +435,7 @@ namespace RateMe
                 TimePeriodLinearLayout.Visibility = ViewStates.Visible;
                 DatePeriodLinearLayout.Visibility = ViewStates.Visible;
             }
-            else if (!enabled)
+            else
             {
                 TimePeriodLinearLayout.Visibility = ViewStates.Gone;
                 DatePeriodLinearLayout.Visibility = ViewStates.Gone;
@@ -607,7 +606,7 @@ namespace RateMe
         private void HideKeyboard(EditText userInput)
         {
             InputMethodManager imm = (InputMethodManager)GetSystemService(Context.InputMethodService);
-            imm.HideSoftInputFromWindow(userInput.WindowToken, 0);
+            imm.HideSoftInputFromWindow(userInput.WindowToken, HideSoftInputFlags.None);
         }
 
         private void ShowKeyboard(EditText userInput)
@@ -1123,7 +1122,7 @@ namespace RateMe
                     var path = string.Empty;
                     // Below API 29 the file goes to the public Downloads folder. From API 29 on it
                     // goes to the app-specific external files directory.
-                    if ((int)Android.OS.Build.VERSION.SdkInt < 29)
+                    if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Q)
                     { 
                         path = Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryDownloads).AbsolutePath;
                     }
@@ -1247,7 +1246,7 @@ namespace RateMe
             Intent intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(url));
             intent.AddFlags(ActivityFlags.NoHistory);
             intent.AddFlags(ActivityFlags.MultipleTask);
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
             {
                 intent.AddFlags(ActivityFlags.NewDocument);
             }

@@ -116,11 +116,11 @@ namespace RateMe
             Button3ImageView = FindViewById<AppCompatImageView>(Resource.Id.rateMeImageView_Happy);
             Button4ImageView = FindViewById<AppCompatImageView>(Resource.Id.rateMeImageView_Satisfied);
             Button5ImageView = FindViewById<AppCompatImageView>(Resource.Id.rateMeImageView_Smiling);
-            Button1LinearLayout = (LinearLayout)FindViewById<LinearLayout>(Resource.Id.Button_1);
-            Button2LinearLayout = (LinearLayout)FindViewById<LinearLayout>(Resource.Id.Button_2);
-            Button3LinearLayout = (LinearLayout)FindViewById<LinearLayout>(Resource.Id.Button_3);
-            Button4LinearLayout = (LinearLayout)FindViewById<LinearLayout>(Resource.Id.Button_4);
-            Button5LinearLayout = (LinearLayout)FindViewById<LinearLayout>(Resource.Id.Button_5);
+            Button1LinearLayout = FindViewById<LinearLayout>(Resource.Id.Button_1);
+            Button2LinearLayout = FindViewById<LinearLayout>(Resource.Id.Button_2);
+            Button3LinearLayout = FindViewById<LinearLayout>(Resource.Id.Button_3);
+            Button4LinearLayout = FindViewById<LinearLayout>(Resource.Id.Button_4);
+            Button5LinearLayout = FindViewById<LinearLayout>(Resource.Id.Button_5);
 
             Button customizeThanksTextButton = FindViewById<Button>(Resource.Id.ChangeMessageButton);
             Button saveButton = FindViewById<Button>(Resource.Id.SaveOptionsButton);
@@ -138,23 +138,23 @@ namespace RateMe
             {
                 // Each label is saved on every keystroke, so there is no separate save step. This
                 // also fires when OnResume assigns the stored text, writing the same value back.
-                Xamarin.Essentials.Preferences.Set($"AngryText", e.Text.ToString());
+                Xamarin.Essentials.Preferences.Set("AngryText", e.Text.ToString());
             };
             SadTextEditText.TextChanged += delegate (object sender, TextChangedEventArgs e)
             {
-                Xamarin.Essentials.Preferences.Set($"SadText", e.Text.ToString());
+                Xamarin.Essentials.Preferences.Set("SadText", e.Text.ToString());
             };
             NeutralTextEditText.TextChanged += delegate (object sender, TextChangedEventArgs e)
             {
-                Xamarin.Essentials.Preferences.Set($"NeutralText", e.Text.ToString());
+                Xamarin.Essentials.Preferences.Set("NeutralText", e.Text.ToString());
             };
             HappyTextEditText.TextChanged += delegate (object sender, TextChangedEventArgs e)
             {
-                Xamarin.Essentials.Preferences.Set($"HappyText", e.Text.ToString());
+                Xamarin.Essentials.Preferences.Set("HappyText", e.Text.ToString());
             };
             SmilingTextEditText.TextChanged += delegate (object sender, TextChangedEventArgs e)
             {
-                Xamarin.Essentials.Preferences.Set($"SmilingText", e.Text.ToString());
+                Xamarin.Essentials.Preferences.Set("SmilingText", e.Text.ToString());
             };
 
 
@@ -253,13 +253,13 @@ namespace RateMe
                 {
                     // Reset clears the five labels and the follow-up message, but restores the
                     // thanks message to the same default that OnResume falls back to.
-                    Xamarin.Essentials.Preferences.Set($"AngryText", "");
-                    Xamarin.Essentials.Preferences.Set($"SadText", "");
-                    Xamarin.Essentials.Preferences.Set($"NeutralText", "");
-                    Xamarin.Essentials.Preferences.Set($"HappyText", "");
-                    Xamarin.Essentials.Preferences.Set($"SmilingText", "");
-                    Xamarin.Essentials.Preferences.Set($"repeat_all", "Thanks for Rating");
-                    Xamarin.Essentials.Preferences.Set($"Please_Vote", "");
+                    Xamarin.Essentials.Preferences.Set("AngryText", "");
+                    Xamarin.Essentials.Preferences.Set("SadText", "");
+                    Xamarin.Essentials.Preferences.Set("NeutralText", "");
+                    Xamarin.Essentials.Preferences.Set("HappyText", "");
+                    Xamarin.Essentials.Preferences.Set("SmilingText", "");
+                    Xamarin.Essentials.Preferences.Set("repeat_all", "Thanks for Rating");
+                    Xamarin.Essentials.Preferences.Set("Please_Vote", "");
 
                     HideKeyboardIfOpened();
 
@@ -287,7 +287,7 @@ namespace RateMe
         private void HideKeyboard(EditText userInput)
         {
             InputMethodManager imm = (InputMethodManager)GetSystemService(Activity.InputMethodService);
-            imm.HideSoftInputFromWindow(userInput.WindowToken, 0);
+            imm.HideSoftInputFromWindow(userInput.WindowToken, HideSoftInputFlags.None);
         }
         private void ShowKeyboard(EditText userInput)
         {
@@ -309,7 +309,7 @@ namespace RateMe
             {
                 HideKeyboard(userInput);
                 //Save Configuration
-                Xamarin.Essentials.Preferences.Set($"repeat_all", userInput.Text);
+                Xamarin.Essentials.Preferences.Set("repeat_all", userInput.Text);
 
                 DisplayToast(GetString(Resource.String.ResetConfirmation), ToastLength.Short);
                 ThanksMessageTextView.Text = userInput.Text;
@@ -325,7 +325,7 @@ namespace RateMe
             {
                 HideKeyboard(userInput);
                 //Save Configuration
-                Xamarin.Essentials.Preferences.Set($"Please_Vote", userInput.Text);
+                Xamarin.Essentials.Preferences.Set("Please_Vote", userInput.Text);
 
                 DisplayToast(GetString(Resource.String.ResetConfirmation), ToastLength.Short);
                 PleaseVoteMessageTextView.Text = userInput.Text;
@@ -341,7 +341,7 @@ namespace RateMe
 
         private void ConfigureImageButtonsVisibility()
         {
-            int customImagesCount = Xamarin.Essentials.Preferences.Get($"ImageCount", 0);
+            int customImagesCount = Xamarin.Essentials.Preferences.Get("ImageCount", 0);
 
             if (customImagesCount == 1)
             {
@@ -382,7 +382,7 @@ namespace RateMe
             };
 
             // Template ID 1 is used when none has been selected yet.
-            SelectedTemplate = ApplicationState.GetTemplateById(Xamarin.Essentials.Preferences.Get($"ImageButtonTemplateIDSelected", 1));
+            SelectedTemplate = ApplicationState.GetTemplateById(Xamarin.Essentials.Preferences.Get("ImageButtonTemplateIDSelected", 1));
 
             for (int i = 0; i <= ImageButtonsList.Count - 1; i++)
             {
@@ -393,7 +393,7 @@ namespace RateMe
                 {
                     resetFlag = LoadCustomImage(resetFlag, ImageButtonsList, customImagesURIList, i, currentImageURI);
                 }
-                else if (string.IsNullOrEmpty(currentImageURI))
+                else
                 {
                     resetFlag = LoadTemplateImage(resetFlag, ImageButtonsList, customImagesURIList, SelectedTemplate, i);
                 }
@@ -492,13 +492,13 @@ namespace RateMe
             ConfigureImageButtonsVisibility();
             SetButtonImages();
 
-            AngryTextEditText.Text = Xamarin.Essentials.Preferences.Get($"AngryText", "");
-            SadTextEditText.Text = Xamarin.Essentials.Preferences.Get($"SadText", "");
-            NeutralTextEditText.Text = Xamarin.Essentials.Preferences.Get($"NeutralText", "");
-            HappyTextEditText.Text = Xamarin.Essentials.Preferences.Get($"HappyText", "");
-            SmilingTextEditText.Text = Xamarin.Essentials.Preferences.Get($"SmilingText", "");
-            ThanksMessageTextView.Text = Xamarin.Essentials.Preferences.Get($"repeat_all", "Thanks for Rating");
-            PleaseVoteMessageTextView.Text = Xamarin.Essentials.Preferences.Get($"Please_Vote", "");
+            AngryTextEditText.Text = Xamarin.Essentials.Preferences.Get("AngryText", "");
+            SadTextEditText.Text = Xamarin.Essentials.Preferences.Get("SadText", "");
+            NeutralTextEditText.Text = Xamarin.Essentials.Preferences.Get("NeutralText", "");
+            HappyTextEditText.Text = Xamarin.Essentials.Preferences.Get("HappyText", "");
+            SmilingTextEditText.Text = Xamarin.Essentials.Preferences.Get("SmilingText", "");
+            ThanksMessageTextView.Text = Xamarin.Essentials.Preferences.Get("repeat_all", "Thanks for Rating");
+            PleaseVoteMessageTextView.Text = Xamarin.Essentials.Preferences.Get("Please_Vote", "");
         }
     }
 }

@@ -15,6 +15,7 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
+        Lollipop = 21,
         Q = 29,
     }
 

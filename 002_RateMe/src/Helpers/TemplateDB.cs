@@ -65,7 +65,7 @@ namespace RateMe.Helpers
             // Below API 21 the drawable is wrapped through DrawableCompat and mutated. Mutate
             // gives this instance its own state, so changing its bounds does not affect other
             // users of the same resource.
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
             {
                 drawable = DrawableCompat.Wrap(drawable).Mutate();
             }
@@ -159,8 +159,7 @@ namespace RateMe.Helpers
         /// </summary>
         public static List<Template> GetAllTemplates()
         {
-            var templates = DatabaseHelper.Db().GetAllWithChildren<Template>();
-            return templates;
+            return DatabaseHelper.Db().GetAllWithChildren<Template>();
         }
 
         /// <summary>
