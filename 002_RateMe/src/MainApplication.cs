@@ -24,8 +24,8 @@ namespace RateMe
         /// <summary>
         /// Constructor the Android runtime requires to wrap an existing Java object.
         /// </summary>
-        public MainApplication(IntPtr handle, JniHandleOwnership transer)
-          :base(handle, transer)
+        public MainApplication(IntPtr handle, JniHandleOwnership transfer)
+          :base(handle, transfer)
         {
 
         }

@@ -79,8 +79,8 @@ namespace RateMe
             SetContentView(Resource.Layout.ResourceOptions);
 
             // Set the toolbar
-            AndroidX.AppCompat.Widget.Toolbar Toolbar = FindViewById<AndroidX.AppCompat.Widget.Toolbar>(Resource.Id.resourceOptionsToolbar);
-            SetSupportActionBar(Toolbar);
+            var toolbar = FindViewById<AndroidX.AppCompat.Widget.Toolbar>(Resource.Id.resourceOptionsToolbar);
+            SetSupportActionBar(toolbar);
             SupportActionBar.SetDisplayHomeAsUpEnabled(true);
 
             RepeatXYBackgroundCheckBox = FindViewById<CheckBox>(Resource.Id.repeatXYBackgroundCheckBox);

@@ -299,7 +299,7 @@ namespace RateMe
                 {
                     var inflater = LayoutInflater;
                     var alertLayout = inflater.Inflate(Resource.Layout.AlertDialogEditText, null);
-                    var userinput2 = (EditText)alertLayout.FindViewById(Resource.Id.userinput);
+                    var passwordInput = (EditText)alertLayout.FindViewById(Resource.Id.userinput);
                     var alert = new AlertDialog.Builder(this, Resource.Style.PassDialog);
                     alert.SetView(alertLayout);
                     alert.SetPositiveButton (GetString(Resource.String.OkButton), OkClicked);
@@ -308,10 +308,10 @@ namespace RateMe
                     alert.SetCancelable(false);
                     alert.SetNegativeButton(GetString(Resource.String.CancelButton), delegate {
                         passwordButton.Checked = false;
-                        HideKeyboard(userinput2);
+                        HideKeyboard(passwordInput);
                     });
                     alert.Create().Show();
-                    ShowKeyboard(userinput2);
+                    ShowKeyboard(passwordInput);
                 }
             };
 
@@ -470,9 +470,9 @@ namespace RateMe
               // recomputes with selection 5.
               SetPerformanceScore(5);
             });
-            FragmentManager ft = this.SupportFragmentManager;
+            FragmentManager fragmentManager = this.SupportFragmentManager;
             ApplicationState.CurrentTime = time;
-            frag.Show(ft, TimePickerFragment.TAG);
+            frag.Show(fragmentManager, TimePickerFragment.TAG);
         }
 
         private void SetSelectedDate(DateTime date, string settingsKey, Button currentButton)
@@ -484,9 +484,9 @@ namespace RateMe
                 SetPerformanceScore(5);
             });
 
-            FragmentManager ft = this.SupportFragmentManager;
+            FragmentManager fragmentManager = this.SupportFragmentManager;
             ApplicationState.CurrentTime = date;
-            frag.Show(ft, DatePickerFragment.TAG);
+            frag.Show(fragmentManager, DatePickerFragment.TAG);
         }
 
         private static List<int> GetVotesCount(List<Records> records, DateTime fromDate, DateTime toDate, DateTime fromTime, DateTime toTime)
@@ -509,17 +509,17 @@ namespace RateMe
         /// </summary>
         private static double GetMultiplier()
         {
-            var i = Preferences.Get("ImageCount", 0);
+            var imageCount = Preferences.Get("ImageCount", 0);
             var multiplier = 33.333;
-            if (i == 0)
+            if (imageCount == 0)
             {
                 multiplier = 50.0;
             }
-            else if (i == 1)
+            else if (imageCount == 1)
             {
                 multiplier = 33.333;
             }
-            else if (i == 2)
+            else if (imageCount == 2)
             {
                 multiplier = 25.0;
             }
@@ -534,23 +534,23 @@ namespace RateMe
         /// </summary>
         private static double GetPerformanceScore(List<Records> records, DateTime fromDate, DateTime toDate, DateTime fromTime, DateTime toTime)
         {
-            var i = Preferences.Get("ImageCount", 0);
+            var imageCount = Preferences.Get("ImageCount", 0);
             var multiplier = GetMultiplier();
 
             var recordsToAverage = new List<Records>();
-            var r = records.Where(d => d.Date.Date >= fromDate.Date && d.Date.Date <= toDate.Date && d.Date.IsBetween(fromTime, toTime));
+            var recordsInRange = records.Where(d => d.Date.Date >= fromDate.Date && d.Date.Date <= toDate.Date && d.Date.IsBetween(fromTime, toTime));
 
-            if (i == 0)
+            if (imageCount == 0)
             {
-                recordsToAverage = r.Where(r => r.Record == 0 || r.Record == 1 || r.Record == 2).ToList();
+                recordsToAverage = recordsInRange.Where(r => r.Record == 0 || r.Record == 1 || r.Record == 2).ToList();
             }
-            else if (i == 1)
+            else if (imageCount == 1)
             {
-                recordsToAverage = r.Where(r => r.Record == 0 || r.Record == 1 || r.Record == 2 || r.Record == 3).ToList();
+                recordsToAverage = recordsInRange.Where(r => r.Record == 0 || r.Record == 1 || r.Record == 2 || r.Record == 3).ToList();
             }
-            else if (i == 2)
+            else if (imageCount == 2)
             {
-                recordsToAverage = r.Where(r => r.Record == 0 || r.Record == 1 || r.Record == 2 || r.Record == 3 || r.Record == 4).ToList();
+                recordsToAverage = recordsInRange.Where(r => r.Record == 0 || r.Record == 1 || r.Record == 2 || r.Record == 3 || r.Record == 4).ToList();
             }
 
             if (recordsToAverage.Count != 0)
@@ -568,7 +568,7 @@ namespace RateMe
         /// </summary>
         private static List<Scores> GetPerformanceMonthlyScores(List<Records> records, DateTime fromDate, DateTime toDate, DateTime fromTime, DateTime toTime)
         {
-            var i = Preferences.Get("ImageCount", 0);
+            var imageCount = Preferences.Get("ImageCount", 0);
             var multiplier = GetMultiplier();
 
             var months = records.Where(d => d.Date.Date >= fromDate.Date && d.Date.Date <= toDate.Date && d.Date.IsBetween(fromTime, toTime)).GroupBy(d => new { d.Date.Month, d.Date.Year }).OrderByDescending(x => x.Key.Year).ThenByDescending(x => x.Key.Month).Select(d => new DateTime(d.Key.Year, d.Key.Month, 1));
@@ -577,19 +577,19 @@ namespace RateMe
             {
                 List<Records> recordsToAverage = new List<Records>();
                 // Each month's average takes that month's records alone.
-                var v = records.Where(d => d.Date.Month == month.Month && d.Date.Year == month.Year && d.Date.IsBetween(fromTime, toTime));
+                var monthRecords = records.Where(d => d.Date.Month == month.Month && d.Date.Year == month.Year && d.Date.IsBetween(fromTime, toTime));
 
-                if (i == 0)
+                if (imageCount == 0)
                 {
-                    recordsToAverage = v.Where(r => r.Record == 0 || r.Record == 1 || r.Record == 2).ToList();
+                    recordsToAverage = monthRecords.Where(r => r.Record == 0 || r.Record == 1 || r.Record == 2).ToList();
                 }
-                else if (i == 1)
+                else if (imageCount == 1)
                 {
-                    recordsToAverage = v.Where(r => r.Record == 0 || r.Record == 1 || r.Record == 2 || r.Record == 3).ToList();
+                    recordsToAverage = monthRecords.Where(r => r.Record == 0 || r.Record == 1 || r.Record == 2 || r.Record == 3).ToList();
                 }
-                else if (i == 2)
+                else if (imageCount == 2)
                 {
-                    recordsToAverage = v.Where(r => r.Record == 0 || r.Record == 1 || r.Record == 2 || r.Record == 3 || r.Record == 4).ToList();
+                    recordsToAverage = monthRecords.Where(r => r.Record == 0 || r.Record == 1 || r.Record == 2 || r.Record == 3 || r.Record == 4).ToList();
                 }
 
                 double performanceScore = 0.0;
@@ -624,9 +624,9 @@ namespace RateMe
 
         void OkClicked(object sender, DialogClickEventArgs args)
         {
-            var userInput2 = (EditText)((AlertDialog)sender).FindViewById(Resource.Id.userinput);
+            var passwordInput = (EditText)((AlertDialog)sender).FindViewById(Resource.Id.userinput);
             //Save passwords
-            if (string.IsNullOrEmpty(userInput2.Text))
+            if (string.IsNullOrEmpty(passwordInput.Text))
             {
                 // An empty entry saves nothing and turns the switch back off.
                 passwordButton.Checked = false;
@@ -637,11 +637,11 @@ namespace RateMe
                 // The password is stored as an integer, so only text that Convert.ToInt32 accepts
                 // can be saved. It is written as a one-entry JSON list that replaces any earlier
                 // passwords.
-                var passwordPasswords = new Passwords { Password = Convert.ToInt32(userInput2.Text, CultureInfo.InvariantCulture) };
-                var passwords = new List<Passwords>() { passwordPasswords };
+                var password = new Passwords { Password = Convert.ToInt32(passwordInput.Text, CultureInfo.InvariantCulture) };
+                var passwords = new List<Passwords>() { password };
                 Preferences.Set("Passwords", JsonConvert.SerializeObject(passwords));
             }
-            HideKeyboard(userInput2);
+            HideKeyboard(passwordInput);
         }
 
         void GraphOkClicked(object sender, DialogClickEventArgs args)
@@ -781,16 +781,16 @@ namespace RateMe
                             // Rereads the records from preferences and shifts them up by one, as
                             // GetVotesAsScoreValue does. This way ImageCount 2 averages values 0
                             // to 4 with the ×25 multiplier.
-                            var records2 = new List<Records>();
+                            var shiftedRecords = new List<Records>();
                             if (Preferences.ContainsKey("Records") && !string.IsNullOrEmpty(Preferences.Get("Records", "")))
                             {
-                                records2 = JsonConvert.DeserializeObject<List<Records>>(Preferences.Get("Records", ""));
+                                shiftedRecords = JsonConvert.DeserializeObject<List<Records>>(Preferences.Get("Records", ""));
                             }
-                            foreach (var result in records2)
+                            foreach (var result in shiftedRecords)
                             {
                                 result.Record = result.Record + 1;
                             }
-                            performanceScore = GetPerformanceScore(records2.Where(r => r.Record == 0 || r.Record == 1 || r.Record == 2 || r.Record == 3 || r.Record == 4).ToList(), month, month.AddMonths(1).AddDays(-1), new DateTime(month.Year, month.Month, month.Day), new DateTime(month.Year, month.Month, month.Day, 23, 59, 59, 999));
+                            performanceScore = GetPerformanceScore(shiftedRecords.Where(r => r.Record == 0 || r.Record == 1 || r.Record == 2 || r.Record == 3 || r.Record == 4).ToList(), month, month.AddMonths(1).AddDays(-1), new DateTime(month.Year, month.Month, month.Day), new DateTime(month.Year, month.Month, month.Day, 23, 59, 59, 999));
                             scoreMonthsTable.Rows.Add(month.Month.ToString() + "/" + month.Year.ToString(), Convert.ToInt32(performanceScore));
                             break;
                     }
@@ -964,26 +964,27 @@ namespace RateMe
 
         private void SetPerformanceScore(int selection)
         {
-            // DayOfWeek counts Sunday as 0, so weekEnd is this week's Monday and weekStart is the
-            // Monday before it. On a Wednesday (3), weekStart is 9 days back, weekEnd is 2 days
-            // back and currentDate is 3 days back, the Sunday that closed the previous week.
-            var weekStart = DateTime.Now.AddDays(-(int)DateTime.Now.DayOfWeek - 6);//last Monday
-            var weekEnd = DateTime.Now.AddDays(-(int)DateTime.Now.DayOfWeek + 1);//this Monday
-            var currentDate = DateTime.Now.AddDays(-(int)DateTime.Now.DayOfWeek);
-            // On a Sunday currentDate is today itself, so all three dates move back seven days.
-            // weekStart to currentDate then covers the Monday-to-Sunday week before the one ending
-            // today, and weekEnd becomes this week's Monday.
-            if (currentDate.Date == DateTime.Now.Date)
+            // DayOfWeek counts Sunday as 0, so thisWeekStart is this week's Monday and lastWeekStart
+            // is the Monday before it. On a Wednesday (3), lastWeekStart is 9 days back,
+            // thisWeekStart is 2 days back and lastWeekEnd is 3 days back, the Sunday that closed
+            // the previous week.
+            var lastWeekStart = DateTime.Now.AddDays(-(int)DateTime.Now.DayOfWeek - 6);//last Monday
+            var thisWeekStart = DateTime.Now.AddDays(-(int)DateTime.Now.DayOfWeek + 1);//this Monday
+            var lastWeekEnd = DateTime.Now.AddDays(-(int)DateTime.Now.DayOfWeek);
+            // On a Sunday lastWeekEnd is today itself, so all three dates move back seven days.
+            // lastWeekStart to lastWeekEnd then covers the Monday-to-Sunday week before the one
+            // ending today, and thisWeekStart becomes this week's Monday.
+            if (lastWeekEnd.Date == DateTime.Now.Date)
             {
-                currentDate = currentDate.AddDays(-7);
-                weekEnd = weekEnd.AddDays(-7);
-                weekStart = weekStart.AddDays(-7);
+                lastWeekEnd = lastWeekEnd.AddDays(-7);
+                thisWeekStart = thisWeekStart.AddDays(-7);
+                lastWeekStart = lastWeekStart.AddDays(-7);
             }
             // These are score values, shifted up by one when ImageCount is 2, and they are used
             // only for averaging. The vote counts below use the raw Results list because
             // GetVotesCount counts the stored values -1 to 3.
             var results = GetVotesAsScoreValue();
-            var performanceForWeekScore = 0.0;
+            var selectedPeriodScore = 0.0;
             var dateSettings = new DateSettings();
             switch (selection)
             {
@@ -991,20 +992,20 @@ namespace RateMe
                     SetCustomPeriodPickersVisibility(false);
                     // "Today" uses a time window from midnight to 23:59:59.999 on the current day.
                     SetVoteCounts(GetVotesCount(Results, DateTime.Now, DateTime.Now, new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59, 999)));
-                    performanceForWeekScore = GetPerformanceScore(results, DateTime.Now, DateTime.Now, new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59, 999));
+                    selectedPeriodScore = GetPerformanceScore(results, DateTime.Now, DateTime.Now, new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59, 999));
                     break;
                 case 1://This Week
                     SetCustomPeriodPickersVisibility(false);
-                    // "This week" starts at weekEnd, this week's Monday, and ends now, with a time
-                    // window over the whole day.
-                    SetVoteCounts(GetVotesCount(Results, weekEnd, DateTime.Now, new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59, 999)));
-                    performanceForWeekScore = GetPerformanceScore(results, weekEnd, DateTime.Now, new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59, 999));
+                    // "This week" starts at thisWeekStart, this week's Monday, and ends now, with a
+                    // time window over the whole day.
+                    SetVoteCounts(GetVotesCount(Results, thisWeekStart, DateTime.Now, new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59, 999)));
+                    selectedPeriodScore = GetPerformanceScore(results, thisWeekStart, DateTime.Now, new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59, 999));
                     break;
                 case 2://This Month
                     SetCustomPeriodPickersVisibility(false);
                    
                     SetVoteCounts(GetVotesCount(Results, new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59, 999)));
-                    performanceForWeekScore = GetPerformanceScore(results, new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59, 999));
+                    selectedPeriodScore = GetPerformanceScore(results, new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59, 999));
                     break;
                 case 3://last 3 months
                     SetCustomPeriodPickersVisibility(false);
@@ -1012,7 +1013,7 @@ namespace RateMe
                     // The start is two months before the first of this month, so the current month
                     // counts as one of the three.
                     SetVoteCounts(GetVotesCount(Results, new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(-2), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59, 999)));
-                    performanceForWeekScore = GetPerformanceScore(results, new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(-2), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59, 999));
+                    selectedPeriodScore = GetPerformanceScore(results, new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(-2), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59, 999));
                     break;
                 case 4://last 6 months
                     SetCustomPeriodPickersVisibility(false);
@@ -1020,28 +1021,28 @@ namespace RateMe
                     // The start is five months before the first of this month, the same start the
                     // trend chart uses.
                     SetVoteCounts(GetVotesCount(Results, new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(-5), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59, 999)));
-                    performanceForWeekScore = GetPerformanceScore(results, new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(-5), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59, 999));
+                    selectedPeriodScore = GetPerformanceScore(results, new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(-5), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59, 999));
                     break;
                 case 5://custom
                     SetCurrentCustomDateRangeSelections(true);
                     // When nothing has been picked, the custom range falls back to firstResult and
                     // now for the dates, and to the DateSettings defaults for the times.
                     SetVoteCounts(GetVotesCount(Results, Preferences.Get("CustomDateRangeFromDate", firstResult), Preferences.Get("CustomDateRangeToDate", DateTime.Now), Preferences.Get("CustomDateRangeFromTime", dateSettings.TimeFromDefault), Preferences.Get("CustomDateRangeToTime", dateSettings.TimeToDefault)));
-                    performanceForWeekScore = GetPerformanceScore(results, Preferences.Get("CustomDateRangeFromDate", firstResult), Preferences.Get("CustomDateRangeToDate", DateTime.Now), Preferences.Get("CustomDateRangeFromTime", dateSettings.TimeFromDefault), Preferences.Get("CustomDateRangeToTime", dateSettings.TimeToDefault));
+                    selectedPeriodScore = GetPerformanceScore(results, Preferences.Get("CustomDateRangeFromDate", firstResult), Preferences.Get("CustomDateRangeToDate", DateTime.Now), Preferences.Get("CustomDateRangeFromTime", dateSettings.TimeFromDefault), Preferences.Get("CustomDateRangeToTime", dateSettings.TimeToDefault));
                     break;
             }
 
 
-            // Baseline for the change figure: the score from weekStart to currentDate, the
+            // Baseline for the change figure: the score from lastWeekStart to lastWeekEnd, the
             // previous full week. The selected period is compared against it whichever spinner
             // option is active.
-            var performanceForWeekScore2 = GetPerformanceScore(results, weekStart, currentDate, new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59, 999));
-            SetPerformanceScoreChart(performanceForWeekScore);
+            var lastWeekScore = GetPerformanceScore(results, lastWeekStart, lastWeekEnd, new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59, 999));
+            SetPerformanceScoreChart(selectedPeriodScore);
 
-            SelectedPeriodScoreTextView.Text = performanceForWeekScore.ToString("F0", CultureInfo.InvariantCulture);
+            SelectedPeriodScoreTextView.Text = selectedPeriodScore.ToString("F0", CultureInfo.InvariantCulture);
             // A positive or zero difference counts as an increase. Example: 70 for the selected
             // period against 55 last week shows "+15", and 40 against 55 shows "-15".
-            SetPerformanceIncrease(performanceForWeekScore - performanceForWeekScore2, (performanceForWeekScore - performanceForWeekScore2 >= 0));
+            SetPerformanceIncrease(selectedPeriodScore - lastWeekScore, (selectedPeriodScore - lastWeekScore >= 0));
         }
 
         private void SetPerformanceScoreChart(double score)
@@ -1099,9 +1100,9 @@ namespace RateMe
         /// The offset is 0 for the current month and down to -5 for five months back. A month with
         /// no entry counts as 0 through DefaultIfEmpty.
         /// </summary>
-        private static double GetScorePerMonth(List<Scores> scores, int minusMonthrsFromNow)
+        private static double GetScorePerMonth(List<Scores> scores, int monthsFromNow)
         {
-            return scores.Where(m => m.Date.Date == new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(minusMonthrsFromNow).Date).Select(a => a.Score).DefaultIfEmpty(0).First();
+            return scores.Where(m => m.Date.Date == new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(monthsFromNow).Date).Select(a => a.Score).DefaultIfEmpty(0).First();
         }
 
         public void ExportData()

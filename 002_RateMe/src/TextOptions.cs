@@ -123,7 +123,7 @@ namespace RateMe
             Button5LinearLayout = FindViewById<LinearLayout>(Resource.Id.Button_5);
 
             Button customizeThanksTextButton = FindViewById<Button>(Resource.Id.ChangeMessageButton);
-            Button saveButton = FindViewById<Button>(Resource.Id.SaveOptionsButton);
+            Button resetButton = FindViewById<Button>(Resource.Id.SaveOptionsButton);
             Button customizeVoteMessageButton = FindViewById<Button>(Resource.Id.ChangeOneMoreStepMessageButton);
 
             // Labels are capped at 50 characters; the thanks message allows 100 and the follow-up
@@ -178,14 +178,14 @@ namespace RateMe
                     userInput.SetMinHeight(50);
                     userInput.SetMinLines(3);
 
-                    // Set the dialog title and button click loseners
+                    // Set the dialog title and button click listeners
                     builder.SetTitle(GetString(Resource.String.EnterTextToChange))
                            .SetPositiveButton(GetString(Resource.String.save_text), ChangeThanksMessageClicked)
                            .SetView(userInput);
                     // Not cancelable so that the dialog is closed only through Save or Cancel,
                     // both of which hide the keyboard.
                     builder.SetCancelable(false);
-                    builder.SetNegativeButton(GetString(Resource.String.Cancel), delegate (object s, DialogClickEventArgs ex)
+                    builder.SetNegativeButton(GetString(Resource.String.Cancel), delegate (object s, DialogClickEventArgs e)
                     {
                         HideKeyboard(userInput);
                     });
@@ -221,12 +221,12 @@ namespace RateMe
                     userInput.SetMinHeight(50);
                     userInput.SetMinLines(3);
 
-                    // Set the dialog title and button click loseners
+                    // Set the dialog title and button click listeners
                     builder.SetTitle(GetString(Resource.String.EnterTextToChange))
                            .SetPositiveButton(GetString(Resource.String.save_text), PleaseVoteMessageChangeButtonClicked)
                            .SetView(userInput);
                     builder.SetCancelable(false);
-                    builder.SetNegativeButton(GetString(Resource.String.Cancel), delegate (object s, DialogClickEventArgs ex)
+                    builder.SetNegativeButton(GetString(Resource.String.Cancel), delegate (object s, DialogClickEventArgs e)
                     {
                         HideKeyboard(userInput);
                     });
@@ -240,7 +240,7 @@ namespace RateMe
                 }
             };
 
-            saveButton.Click += delegate (object a, EventArgs c)
+            resetButton.Click += delegate (object a, EventArgs c)
             {
 
                 // Instantiate an AlertDialog.Builder with its constructor
@@ -248,7 +248,7 @@ namespace RateMe
 
                 builder.SetMessage(GetString(Resource.String.SettingsResetConfirmation));
 
-                // Set the dialog button click loseners
+                // Set the dialog button click listeners
                 builder.SetPositiveButton(GetString(Resource.String.Yes), delegate (object s, DialogClickEventArgs e)
                 {
                     // Reset clears the five labels and the follow-up message, but restores the
@@ -341,17 +341,17 @@ namespace RateMe
 
         private void ConfigureImageButtonsVisibility()
         {
-            int customImagesCount = Xamarin.Essentials.Preferences.Get("ImageCount", 0);
+            int imageCount = Xamarin.Essentials.Preferences.Get("ImageCount", 0);
 
-            if (customImagesCount == 1)
+            if (imageCount == 1)
             {
                 Button1LinearLayout.Visibility = ViewStates.Gone;
-                // With one custom image the first slot is hidden but the fifth stays, so four
-                // buttons show; with none both end slots are hidden, leaving three; two or more,
-                // including any negative count, shows all five.
+                // With ImageCount 1 the first slot is hidden but the fifth stays, so four buttons
+                // show; with 0 both end slots are hidden, leaving three; any other value,
+                // including a negative one, shows all five.
                 Button5LinearLayout.Visibility = ViewStates.Visible;
             }
-            else if (customImagesCount == 0)
+            else if (imageCount == 0)
             {
                 Button1LinearLayout.Visibility = ViewStates.Gone;
                 Button5LinearLayout.Visibility = ViewStates.Gone;
