@@ -8,8 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Essentials;
-using Console = System.Console;
-using Debug = System.Diagnostics.Debug;
 
 namespace RateMe.Helpers
 {
